@@ -100,11 +100,11 @@ public class Game : MonoBehaviour {
 						openItemL[i] = true;
 					}
 				}).AddTo (cd);
-			}).AddTo (cd);
+			}).AddTo (this);
 		
 			img.OnPointerUpAsObservable ().Subscribe (_ => {
 				cd.Clear ();
-			}).AddTo (cd);
+			}).AddTo (this);
 		}
 
 		for (int i = 0; i < btnChooseL.Count; i++) {

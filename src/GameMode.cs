@@ -127,7 +127,7 @@ public class GameMode : MonoBehaviour {
                     Button btn = Instantiate(btnPhrasePrefab);
                     btn.transform.SetParent(groupTransL[i].GetChild(0));
                     btn.transform.localScale = Vector3.one;
-                    btn.GetComponentInChildren<Text>().text = s[jj];
+                    btn.GetComponentInChildren<Text>(true).text = s[jj];
                     BtnClickAndLock(btn, k, jj);
                 }
             }
@@ -162,7 +162,7 @@ public class GameMode : MonoBehaviour {
             btn.transform.SetParent(toysTrans);
             btn.transform.localScale = Vector3.one;
             IxbeVel.findChildObj(btn.transform, "icon").GetComponent<Image>().sprite = toysGroupContent.spriteL[i];
-            btn.GetComponentInChildren<Text>().text = ss[i];
+            btn.GetComponentInChildren<Text>(true).text = ss[i];
             IxbeVel.findChildObj(btn.transform, "lock").SetActive(toysGroupContent.lockL[ii] && PlayerPrefs.GetInt("sound_toys_" + ii, 0) == 0);
             btn.OnClickAsObservable().Subscribe(_ => {
                 VSound.StopAllSounds();
@@ -310,6 +310,7 @@ public class GameMode : MonoBehaviour {
         }
         bool rtn = false;
         UniAndroidPermission.RequestPremission(AndroidPermission.RECORD_AUDIO, () => {
+            rtn = true;
             microphone.Record();
         }, () => {
             // Что делать, когда пользователь отклонил запрос

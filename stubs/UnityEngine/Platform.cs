@@ -1,0 +1,79 @@
+// Stand-in for the Unity engine's services and the phone it runs on: simulated time, the log, the
+// application (language from LANG, data folder from PERSISTENT_DATA_PATH), PlayerPrefs kept in a
+// file, keys, the screen, vibration, and the inspector's attributes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine {
+	public static class Time {
+		public static int frameCount { get; internal set; }
+		public static float time => frameCount / 60f;
+		public static float deltaTime => 1 / 60f;
+	}
+
+	public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
+
+	public enum SystemLanguage { English, Russian }
+
+	public enum KeyCode { None, Escape }
+
+	public static class SleepTimeout { public const int NeverSleep = -1; }
+
+	public static class Screen {
+		public static int sleepTimeout;
+		public static int width => 1080;
+		public static int height => 1920;
+		public static float dpi => 420;
+	}
+
+	public static class Handheld { public static void Vibrate() => Console.WriteLine("vibrate"); }
+
+	public static class Input {
+		internal static KeyCode down;
+		public static bool GetKeyDown(KeyCode key) => key == down;
+	}
+
+	public static class Application {
+		public static SystemLanguage systemLanguage =>
+			(Environment.GetEnvironmentVariable("LANG") ?? "").StartsWith("ru") ? SystemLanguage.Russian : SystemLanguage.English;
+		public static string persistentDataPath => Path.GetFullPath(Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH") ?? "data");
+		public static string temporaryCachePath => Path.Combine(persistentDataPath, "cache");
+		public static void OpenURL(string url) => Console.WriteLine("open " + url);
+
+		public static void Quit() {
+			Console.WriteLine("quit");
+			Player.quit = true;
+		}
+	}
+
+	public static class PlayerPrefs {
+		static readonly string file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+		static readonly Dictionary<string, string> values =
+			File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+
+		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out string v) ? int.Parse(v) : defaultValue;
+		public static void SetInt(string key, int value) => SetString(key, value.ToString());
+
+		public static void SetString(string key, string value) {
+			values[key] = value;
+			Save();
+		}
+
+		public static void DeleteAll() {
+			values.Clear();
+			Save();
+		}
+
+		static void Save() {
+			Directory.CreateDirectory(Application.persistentDataPath);
+			File.WriteAllText(file, JsonSerializer.Serialize(values));
+		}
+	}
+
+	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+	public class ContextMenuAttribute : Attribute { public ContextMenuAttribute(string itemName) { } }
+	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+	public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+}
