@@ -1,6 +1,5 @@
-// The example scene: does what Unity's scene loading would. It builds the game's objects under an
-// inactive root, sets their serialized fields, activates it and runs the player on standard input.
-// Art and sounds are blank named placeholders.
+// The example scene, as Unity's scene loading would make it: objects under an inactive root, their
+// serialized fields set (blank named art and sounds), then activated; the player reads standard input.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -21,11 +20,6 @@ GameObject Add(string name, Component parent, bool active = true) {
 	return go;
 }
 T With<T>(string name, Component parent, bool active = true) where T : Component, new() => Add(name, parent, active).AddComponent<T>();
-Text Label(string name, Component parent, string text = "") {
-	Text label = With<Text>(name, parent);
-	label.text = text;
-	return label;
-}
 Image Picture(string name, Component parent) {
 	Image image = With<Image>(name, parent);
 	image.sprite = new Sprite { name = name };
@@ -46,7 +40,9 @@ GameMode.GroupContent Group(string en, string ru, params string[] names) => new 
 // Menu
 game.menuCanvasGroup = With<CanvasGroup>("menu", root.transform);
 Transform menu = game.menuCanvasGroup.transform;
-Label("title", menu, "Voice scanner").gameObject.AddComponent<LocalizeText>().text_ru = "Сканер[enter]голоса";
+Text title = With<Text>("title", menu);
+title.text = "Voice scanner";
+title.gameObject.AddComponent<LocalizeText>().text_ru = "Сканер[enter]голоса";
 Picture("jumper", menu).gameObject.AddComponent<ItemJump>();
 Animate(Btn("play", menu, game.btnPlay), "start");
 Btn("moreGames", menu, game.btnMoreGames);
@@ -79,9 +75,9 @@ mode.indicatorScreen = With<LoadIndicator>("indicator", mode);
 mode.resultObj = Add("result", mode);
 mode.playBtn = Btn("playSound", mode.resultObj.transform);
 mode.animalAudioClipL = new[] { "voice_child", "voice_adult", "voice_elder" }.Select(n => new AudioClip(n)).ToList();
-mode.animalText = Label("animalText", Add("phrase", mode.resultObj.transform).transform);
-mode.enPhrase = "You sound like a cat|You sound like a dog|You sound like a parrot";
-mode.ruPhrase = "Ты звучишь как кошка|Ты звучишь как собака|Ты звучишь как попугай";
+mode.animalText = With<Text>("animalText", Add("phrase", mode.resultObj.transform).transform);
+mode.enPhrase = "A cat|A dog|A parrot";
+mode.ruPhrase = "Кошка|Собака|Попугай";
 mode.restartBtn = Btn("restart", mode);
 game.shareCanvasGroup = With<CanvasGroup>("sharePanel", mode);
 game.shareRect = (RectTransform)game.shareCanvasGroup.transform;
@@ -103,7 +99,7 @@ prefabs.SetActive(false);
 mode.btnIconPrefab = Btn("soundBtn", prefabs.transform, null, true);
 Picture("icon", mode.btnIconPrefab);
 mode.btnPhrasePrefab = Btn("phraseBtn", prefabs.transform, null, true);
-Label("label", mode.btnPhrasePrefab);
+With<Text>("label", mode.btnPhrasePrefab);
 
 // Toys
 mode.toysModeObj = Add("toys", mode);
@@ -111,15 +107,15 @@ mode.toysTrans = mode.toysModeObj.transform;
 mode.toysGroupContent = Group("Rattle|Squeaker", "Погремушка|Пищалка", "rattle", "squeaker");
 mode.btnToysPrefPrefab = Btn("toyBtn", prefabs.transform, null, true);
 Picture("icon", mode.btnToysPrefPrefab);
-Label("label", mode.btnToysPrefPrefab);
+With<Text>("label", mode.btnToysPrefPrefab);
 
 // The popup over all screens, the toast, and the scene's services
 game.rxPopup = With<RxPopup>("popup", root.transform, false);
-game.rxPopup.questionText = Label("question", game.rxPopup);
+game.rxPopup.questionText = With<Text>("question", game.rxPopup);
 game.rxPopup.yesBtn = Btn("yes", game.rxPopup);
 game.rxPopup.yesText = game.rxPopup.yesBtn.gameObject.AddComponent<Text>();
 VToast toast = With<VToast>("toast", root.transform);
-toast.text = Label("toastText", toast);
+toast.text = With<Text>("toastText", toast);
 toast.text.gameObject.SetActive(false);
 With<EventSystem>("EventSystem", root.transform).gameObject.AddComponent<DragCorrector>();
 VSound sound = With<VSound>("audio", root.transform);

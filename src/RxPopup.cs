@@ -9,7 +9,6 @@ public class RxPopup : MonoBehaviour {
 	public Text questionText;
 	public Text yesText;
 	public Button yesBtn;
-	public string placementId = "rewardedVideo";
 
 	private Subject<ShowResult> result = new Subject<ShowResult>();
 
@@ -30,7 +29,7 @@ public class RxPopup : MonoBehaviour {
 	// A failed ad gives no result, only the toast.
 	void showAd()
 	{
-		Advertisement.Show(placementId, new ShowOptions { resultCallback = r => {
+		Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = r => {
 			if (r == ShowResult.Failed)
 				VToast.showEvent.OnNext(LanguageController.GetString("unity_failed"));
 			else

@@ -13,11 +13,6 @@ public class VUIAnimator : MonoBehaviour {
 		all.Add(this);
 	}
 
-	void OnDestroy()
-	{
-		all.Remove(this);
-	}
-
 	public static void SetDefault(string state)
 	{
 		foreach (VUIAnimator animator in all.FindAll(a => a.state == state))

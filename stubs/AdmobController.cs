@@ -1,4 +1,4 @@
-// Stand-in for the AdMob interstitial ad controller: shows no ad, it prints that one would be offered.
+// Stand-in for the AdMob interstitial controller: prints where an ad would be offered.
 using System;
 
 public class AdmobController {

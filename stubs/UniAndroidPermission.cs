@@ -1,5 +1,4 @@
-// Stand-in for the UniAndroidPermission plug-in, the phone's runtime permissions: a permission starts
-// ungranted; a request is printed and granted, as by a user who allows it.
+// Stand-in for the UniAndroidPermission plug-in: a permission starts ungranted; a request grants it.
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
-// Stand-in for the UnityAndroidExtras plug-in, the phone's native toasts and alert dialogs: a toast
-// is printed; a dialog is printed and the pressed button's text is read as one line of standard input.
+// Stand-in for the UnityAndroidExtras plug-in: prints toasts and alerts; an alert reads the pressed button.
 using System;
 
 public class UnityAndroidExtras {

@@ -1,5 +1,4 @@
-// Stand-in for UniRx, Unity's reactive extensions: hands the work on to System.Reactive, with timers
-// on a main-thread scheduler that follows the player's simulated time.
+// Stand-in for UniRx, handing on to System.Reactive; timers follow the player's simulated time.
 global using System.Reactive.Disposables;
 global using System.Reactive.Subjects;
 using System;
@@ -69,21 +68,15 @@ namespace UniRx {
 }
 
 namespace UniRx.Triggers {
-	public class ObservablePointerDownTrigger : UIBehaviour, IPointerDownHandler {
-		internal readonly Subject<PointerEventData> down = new Subject<PointerEventData>();
+	public class ObservablePointerTrigger : UIBehaviour, IPointerDownHandler, IPointerUpHandler {
+		internal readonly Subject<PointerEventData> down = new Subject<PointerEventData>(), up = new Subject<PointerEventData>();
 		public void OnPointerDown(PointerEventData eventData) => down.OnNext(eventData);
-	}
-
-	public class ObservablePointerUpTrigger : UIBehaviour, IPointerUpHandler {
-		internal readonly Subject<PointerEventData> up = new Subject<PointerEventData>();
 		public void OnPointerUp(PointerEventData eventData) => up.OnNext(eventData);
 	}
 
 	public static class ObservableTriggerExtensions {
-		public static IObservable<PointerEventData> OnPointerDownAsObservable(this UIBehaviour component) =>
-			(component.GetComponent<ObservablePointerDownTrigger>() ?? component.gameObject.AddComponent<ObservablePointerDownTrigger>()).down;
-
-		public static IObservable<PointerEventData> OnPointerUpAsObservable(this UIBehaviour component) =>
-			(component.GetComponent<ObservablePointerUpTrigger>() ?? component.gameObject.AddComponent<ObservablePointerUpTrigger>()).up;
+		static ObservablePointerTrigger Trigger(UIBehaviour c) => c.GetComponent<ObservablePointerTrigger>() ?? c.gameObject.AddComponent<ObservablePointerTrigger>();
+		public static IObservable<PointerEventData> OnPointerDownAsObservable(this UIBehaviour component) => Trigger(component).down;
+		public static IObservable<PointerEventData> OnPointerUpAsObservable(this UIBehaviour component) => Trigger(component).up;
 	}
 }

@@ -1,7 +1,4 @@
-// Stand-in for the Unity engine's renderer and sound, and for the phone's microphone: canvas groups,
-// lines, named blank sprites and clips, a speaker that prints what it plays, a microphone whose sound
-// is the WAV file chosen by the player's `mic` command (silence without one), and textures that stay
-// blank, since nothing is drawn, but encode to real PNG files (StbImageWriteSharp).
+// Stand-in for Unity's renderer and sound and the phone's microphone (the `mic` WAV, else silence).
 using System;
 using System.IO;
 using System.Text;
@@ -12,12 +9,11 @@ namespace UnityEngine {
 		public float alpha = 1;
 	}
 
+	// Nothing is drawn, so the line keeps only its count of points.
 	public class LineRenderer : Component {
 		public string sortingLayerName;
-		public int sortingOrder;
-		Vector3[] positions = new Vector3[0];
-		public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
-		public void SetPosition(int index, Vector3 position) => positions[index] = position;
+		public int sortingOrder, positionCount;
+		public void SetPosition(int index, Vector3 position) { }
 	}
 
 	public class Sprite : Object { }
@@ -42,16 +38,16 @@ namespace UnityEngine {
 
 	public class AudioSource : Component {
 		public AudioClip clip;
-		public bool isPlaying { get; private set; }
+		bool playing;
 
 		public void Play() {
-			Console.WriteLine("play " + clip?.name);
-			isPlaying = true;
+			Console.WriteLine("play " + clip.name);
+			playing = true;
 		}
 
 		public void Stop() {
-			if (isPlaying) Console.WriteLine("stop " + clip?.name);
-			isPlaying = false;
+			if (playing) Console.WriteLine("stop " + clip.name);
+			playing = false;
 		}
 	}
 

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's object model: objects, components, the scene hierarchy, the
-// lifecycle messages (found by name, as Unity finds them) and coroutines. Player drives the frames.
+// Stand-in for Unity's object model: the hierarchy, lifecycle messages by name, and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
-// Stand-in for the Unity engine's services and the phone it runs on: simulated time, the log, the
-// application (language from LANG, data folder from PERSISTENT_DATA_PATH), PlayerPrefs kept in a
-// file, keys, the screen, vibration, and the inspector's attributes.
+// Stand-in for Unity's services and the phone: time, log, application, PlayerPrefs in a file, screen.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,10 +52,8 @@ namespace UnityEngine {
 			File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
 
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out string v) ? int.Parse(v) : defaultValue;
-		public static void SetInt(string key, int value) => SetString(key, value.ToString());
-
-		public static void SetString(string key, string value) {
-			values[key] = value;
+		public static void SetInt(string key, int value) {
+			values[key] = value.ToString();
 			Save();
 		}
 

@@ -1,5 +1,4 @@
-// Stand-in for the host: the engine's player loop, the touch screen and the renderer. It reads typed
-// commands, one a line, runs simulated 1/60 s frames and prints the active objects as text.
+// Stand-in for the host: the player loop, the touch screen and a text renderer, on typed commands.
 using System;
 using System.Globalization;
 using System.IO;

@@ -1,8 +1,5 @@
-// Stand-in for the Unity engine's UI (images, texts, buttons), its events and event system, scene
-// management, and the Unity ad service, which shows no ad: it prints the placement and answers as a
-// viewer who watched to the end.
+// Stand-in for Unity's UI, events, event system, scene management and ad service (no ad is shown).
 using System;
-using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -10,13 +7,10 @@ namespace UnityEngine.Events {
 	public delegate void UnityAction();
 
 	public class UnityEvent {
-		readonly List<UnityAction> listeners = new List<UnityAction>();
-		public void AddListener(UnityAction call) => listeners.Add(call);
-		public void RemoveListener(UnityAction call) => listeners.Remove(call);
-
-		public void Invoke() {
-			foreach (UnityAction call in listeners.ToArray()) call();
-		}
+		UnityAction calls;
+		public void AddListener(UnityAction call) => calls += call;
+		public void RemoveListener(UnityAction call) => calls -= call;
+		public void Invoke() => calls?.Invoke();
 	}
 }
 
