@@ -22,7 +22,6 @@ public class VSharedPreferences {
 
 	public string getPreferences(string key)
 	{
-		string value;
-		return values.TryGetValue(key, out value) ? value : "";
+		return values.GetValueOrDefault(key, "");
 	}
 }

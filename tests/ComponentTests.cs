@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -25,10 +26,10 @@ public class ComponentTests {
 		ItemJump jump = Make<Image>().gameObject.AddComponent<ItemJump>();
 		Player.Frame();
 		Player.Frame();
-		Assert.NotEqual(0, ((Vector2)jump.transform.localPosition).y);
+		Assert.NotEqual(0, jump.transform.localPosition.y);
 		jump.gameObject.SetActive(false);
 		jump.gameObject.SetActive(true);
-		Assert.Equal(0, ((Vector2)jump.transform.localPosition).y);
+		Assert.Equal(0, jump.transform.localPosition.y);
 	}
 
 	[Fact]
@@ -49,5 +50,23 @@ public class ComponentTests {
 		extras.showAlertDialog("?", "OK", "No");
 		extras.showToast("hi");
 		Assert.Equal("alert ? [OK] [No]\npositive clicked\nalert ? [OK] [No]\nnegative clicked\ntoast hi\n", output.ToString());
+	}
+
+	[Fact]
+	public void FailedAdGivesNoResultButTheToast() {
+		GameObject go = new GameObject();
+		go.SetActive(false);
+		RxPopup popup = go.AddComponent<RxPopup>();
+		popup.questionText = popup.yesText = go.AddComponent<Text>();
+		popup.yesBtn = go.AddComponent<Button>();
+		var seen = new List<object>();
+		VToast.showEvent.Subscribe(seen.Add);
+		popup.getResult.Subscribe(r => seen.Add(r));
+		popup.init(0, 0);
+		foreach (var answer in new[] { ShowResult.Failed, ShowResult.Skipped, ShowResult.Finished }) {
+			Advertisement.answer = answer;
+			popup.yesBtn.onClick.Invoke();
+		}
+		Assert.Equal(new object[] { LanguageController.GetString("unity_failed"), ShowResult.Skipped, ShowResult.Finished }, seen);
 	}
 }

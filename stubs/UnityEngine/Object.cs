@@ -45,15 +45,16 @@ namespace UnityEngine {
 		internal bool awoken, live, started;
 		class Routine { public string name; public IEnumerator body; public float until; public bool endOfFrame; }
 		readonly List<Routine> routines = new List<Routine>();
+		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		// A script's exception is printed and the frame goes on.
 		internal void Send(string message) {
-			MethodInfo m = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
+			MethodInfo m = GetType().GetMethod(message, Any, Type.EmptyTypes);
 			if (m != null) Player.Guard(() => m.Invoke(this, null));
 		}
 
 		public void StartCoroutine(string methodName) =>
-			Launch(methodName, (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
+			Launch(methodName, (IEnumerator)GetType().GetMethod(methodName, Any).Invoke(this, null));
 
 		public void StartCoroutine(IEnumerator routine) => Launch(null, routine);
 
@@ -146,9 +147,6 @@ namespace UnityEngine {
 			var copy = new GameObject(original.name) { active = false };
 			map[original] = copy;
 			Transform from = original.transform, to = copy.transform;
-			to.localPosition = from.localPosition;
-			to.localScale = from.localScale;
-			to.rotation = from.rotation;
 			foreach (Component c in original.components.Where(c => c != from)) {
 				var cc = (Component)c.MemberwiseCopy();
 				cc.gameObject = copy;

@@ -21,9 +21,8 @@ namespace UnityEngine {
 
 	public static class Screen {
 		public static int sleepTimeout;
-		public static int width => 1080;
-		public static int height => 1920;
-		public static float dpi => 420;
+		public const int width = 1080, height = 1920;
+		public const float dpi = 420;
 	}
 
 	public static class Handheld { public static void Vibrate() => Console.WriteLine("vibrate"); }
