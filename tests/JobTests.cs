@@ -57,7 +57,7 @@ public class JobTests {
 
 	[Fact]
 	public void CheatOpensEveryItemOnlyAfterFiveSeconds() {
-		Assert.Contains("popup", Run("press cheatBtn;wait 4.9;release cheatBtn;wait 1;" + Play + "tap item3;show"));
+		Assert.Contains("popup", Run("tap cheatBtn;press cheatBtn;wait 4.9;release cheatBtn;wait 1;" + Play + "tap item3;show"));
 		Assert.DoesNotContain("popup", Run("tap cheatBtn;" + Cheat + Play + "tap item3;wait 0.5;show"));
 	}
 
