@@ -111,7 +111,7 @@ namespace UnityEngine {
 		}
 
 		public bool activeSelf => active;
-		public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+		public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
 		public void SetActive(bool value) {
 			active = value;
