@@ -311,7 +311,6 @@ public class GameMode : MonoBehaviour {
         bool rtn = false;
         UniAndroidPermission.RequestPremission(AndroidPermission.RECORD_AUDIO, () => {
             rtn = true;
-            microphone.Record();
         }, () => {
             // Что делать, когда пользователь отклонил запрос
             rtn = false;

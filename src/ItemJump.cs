@@ -43,5 +43,6 @@ public class ItemJump : MonoBehaviour {
     private void OnDisable() {
         isOn = false;
         StopCoroutine("Jump");
+        image.rectTransform.DOKill();
     }
 }

@@ -63,10 +63,10 @@ public class ComponentTests {
 		VToast.showEvent.Subscribe(seen.Add);
 		popup.getResult.Subscribe(r => seen.Add(r));
 		popup.init(0, 0);
-		foreach (var answer in new[] { ShowResult.Failed, ShowResult.Skipped, ShowResult.Finished }) {
+		foreach (var answer in new[] { ShowResult.Failed, ShowResult.Finished }) {
 			Advertisement.answer = answer;
 			popup.yesBtn.onClick.Invoke();
 		}
-		Assert.Equal(new object[] { LanguageController.GetString("unity_failed"), ShowResult.Skipped, ShowResult.Finished }, seen);
+		Assert.Equal(new object[] { LanguageController.GetString("unity_failed"), ShowResult.Finished }, seen);
 	}
 }

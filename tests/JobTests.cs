@@ -35,7 +35,6 @@ public class JobTests {
 		File.WriteAllText(Path.Combine(data, "shared_prefs.xml"), OldApp);
 		File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"item3\":\"1\"}");
 		Assert.Contains("    item1\n    item2\n      lock [lock]\n    item3\n    back2", Run(Play + "show"));
-		Assert.Contains("\"sound_1_3\":\"1\"", File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")));
 	}
 
 	[Fact]

@@ -165,18 +165,17 @@ namespace UnityEngine {
 
 	public class Transform : Component {
 		internal readonly List<Transform> children = new List<Transform>();
-		Transform parentTransform;
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
 		public Quaternion rotation = Quaternion.identity;
 
-		public Transform parent => parentTransform;
+		public Transform parent { get; private set; }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 
 		public void SetParent(Transform newParent) {
-			(parentTransform?.children ?? GameObject.roots).Remove(this);
-			parentTransform = newParent;
+			(parent?.children ?? GameObject.roots).Remove(this);
+			parent = newParent;
 			(newParent?.children ?? GameObject.roots).Add(this);
 			gameObject.Refresh();
 		}
