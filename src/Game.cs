@@ -134,7 +134,7 @@ public class Game : MonoBehaviour {
             this.rxPopup.init(0, 0);
 
 			this.rxPopup.getResult					
-                .Take (1).Select(r => (r == UnityEngine.Advertisements.ShowResult.Finished))
+                .Take (1).Select(r => (r == ShowResult.Finished))
 				.Subscribe (_ => {
 					this.rxPopup.gameObject.SetActive (false);
 					// Saved under the same "item"+index key that loadOpenItem reads at startup.
