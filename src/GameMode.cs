@@ -94,10 +94,8 @@ public class GameMode : MonoBehaviour {
         restartBtn.OnClickAsObservable().Subscribe(_ => game.btnBack()).AddTo(dis);
         int randSoundIndex = UnityEngine.Random.Range(0, animalAudioClipL.Count);
         playBtn.OnClickAsObservable().Subscribe(_ =>VSound.Play(animalAudioClipL[randSoundIndex])).AddTo(dis);
-        var s = ((Application.systemLanguage == SystemLanguage.Russian) ? ruPhrase : enPhrase);
-        phraseL = IxbeVel.parseString(s, "|");
-        var c = UnityEngine.Random.Range(0, phraseL.Count);
-        animalText.text = phraseL[c];
+        phraseL = IxbeVel.parseString(Application.systemLanguage == SystemLanguage.Russian ? ruPhrase : enPhrase, "|");
+        animalText.text = phraseL[UnityEngine.Random.Range(0, phraseL.Count)];
         recordObj.SetActive(game.choose < 2);
         soundModeObj.SetActive(game.choose == 2);
         toysModeObj.SetActive(game.choose== 3);
@@ -115,20 +113,19 @@ public class GameMode : MonoBehaviour {
 
         for (int i = 0; i < groupContentL.Count; i++) {
             for (int ii = 0; ii < groupContentL[i].clipL.Count; ii++) {
-                int jj = ii;   int k = i;
                 if (i != 3) {
                     Button btn = Instantiate(btnIconPrefab);
                     btn.transform.SetParent(groupTransL[i]);
                     btn.transform.localScale = Vector3.one;
                     IxbeVel.findChildObj(btn.transform, "icon").GetComponent<Image>().sprite = groupContentL[i].spriteL[ii];
-                    BtnClickAndLock(btn, k, jj);
+                    BtnClickAndLock(btn, i, ii);
                 }
                 else {
                     Button btn = Instantiate(btnPhrasePrefab);
                     btn.transform.SetParent(groupTransL[i].GetChild(0));
                     btn.transform.localScale = Vector3.one;
-                    btn.GetComponentInChildren<Text>(true).text = s[jj];
-                    BtnClickAndLock(btn, k, jj);
+                    btn.GetComponentInChildren<Text>(true).text = s[ii];
+                    BtnClickAndLock(btn, i, ii);
                 }
             }
         }
@@ -182,21 +179,21 @@ public class GameMode : MonoBehaviour {
         }
     }
 
-    void BtnClickAndLock(Button btn2 , int jj , int ii) {
+    void BtnClickAndLock(Button btn , int i , int ii) {
         //change icons lock
-        IxbeVel.findChildObj(btn2.transform, "lock").SetActive(groupContentL[jj].lockL[ii] && PlayerPrefs.GetInt("sound_" + jj + "_" + ii , 0) == 0 && isOldPlayer);
-        btn2.OnClickAsObservable().Subscribe(_ => {
+        IxbeVel.findChildObj(btn.transform, "lock").SetActive(groupContentL[i].lockL[ii] && PlayerPrefs.GetInt("sound_" + i + "_" + ii , 0) == 0 && isOldPlayer);
+        btn.OnClickAsObservable().Subscribe(_ => {
             VSound.StopAllSounds();
-            if (!groupContentL[jj].lockL[ii] || PlayerPrefs.GetInt("sound_" + jj + "_" + ii , 0) == 1 || !isOldPlayer) {
-                VSound.Play(groupContentL[jj].clipL[ii]);
+            if (!groupContentL[i].lockL[ii] || PlayerPrefs.GetInt("sound_" + i + "_" + ii , 0) == 1 || !isOldPlayer) {
+                VSound.Play(groupContentL[i].clipL[ii]);
             }
             else {
                 adsDisposible.Clear();
                 game.rxPopup.init(0 , 0);
                 game.rxPopup.getResult.Take(1).Select(r => r == UnityEngine.Advertisements.ShowResult.Finished).Subscribe(__ => {
                     game.rxPopup.gameObject.SetActive(false);
-                    PlayerPrefs.SetInt("sound_" + jj + "_" + ii , 1);
-                    IxbeVel.findChildObj(btn2.transform, "lock").SetActive(groupContentL[jj].lockL[ii] && PlayerPrefs.GetInt("sound_" + jj + "_" + ii , 0) == 0);
+                    PlayerPrefs.SetInt("sound_" + i + "_" + ii , 1);
+                    IxbeVel.findChildObj(btn.transform, "lock").SetActive(groupContentL[i].lockL[ii] && PlayerPrefs.GetInt("sound_" + i + "_" + ii , 0) == 0);
                 }).AddTo(adsDisposible);
             }
         }).AddTo(this);
@@ -281,8 +278,7 @@ public class GameMode : MonoBehaviour {
         isOldPlayer = false;
         for (int i = 0; i < groupContentL.Count; i++) {
             for (int ii = 0; ii < groupContentL[i].clipL.Count; ii++) {
-                int jj = ii;  int k = i;
-                if (PlayerPrefs.GetInt("sound_" + k + "_" + jj, 0) == 1) {
+                if (PlayerPrefs.GetInt("sound_" + i + "_" + ii, 0) == 1) {
                     isOldPlayer = true;
                     return;
                 }
